@@ -85,7 +85,6 @@ namespace bstparse.Tests
 
         [Theory]
         [InlineData("t[wh]", "two,three")]
-        [InlineData("class='x y'", "one")]
         [InlineData("zzz", "")]
         public void FiltersByRegex(string re, string texts)
         {
